@@ -1,0 +1,9 @@
+namespace Game
+{
+    /// <summary>
+    /// This class has no members.
+    /// </summary>
+    public class CameraInstaller
+    {
+    }
+}

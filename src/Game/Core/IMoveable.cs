@@ -1,0 +1,10 @@
+namespace Game.Core
+{
+    /// <summary>
+    /// Declares no members.
+    /// </summary>
+    public class IMoveable
+    {
+
+    }
+}

@@ -1,0 +1,15 @@
+namespace Game
+{
+    /// <summary>
+    /// Members are named as they stand.
+    /// </summary>
+    public enum DamageType
+    {
+        Physical,
+        Fire,
+        Ice,
+        Water,
+        Poison,
+        Flie,
+    }
+}
