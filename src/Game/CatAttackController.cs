@@ -1,4 +1,3 @@
-using Game.States;
 using Game.UI;
 using UnityEngine;
 using Zenject;

@@ -184,8 +184,8 @@ namespace Game
 
         public void TakeDamage(int value)
         {
-            // Female configs play Ohmen, all other genders play OhmenMale.
-            _soundService.PlaySound(_cat.CurrentConfig.GenderType == GenderType.FeMale ? SoundType.Ohmen : SoundType.OhmenMale, 1f);
+            // Female configs play TakeDamageKitty, all other genders play TakeDamageCat.
+            _soundService.PlaySound(_cat.CurrentConfig.GenderType == GenderType.Female ? SoundType.TakeDamageKitty : SoundType.TakeDamageCat, 1f);
             _cat.TakeDamage(value);
             PlayDamageFlash();
         }

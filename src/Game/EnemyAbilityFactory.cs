@@ -1,5 +1,3 @@
-using Game.Enemies.Abilities;
-
 namespace Game
 {
     public sealed class EnemyAbilityFactory : IEnemyAbilityFactory

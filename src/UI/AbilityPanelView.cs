@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using CatDynasty.Game;
+using Game;
 using UnityEngine;
 using UnityEngine.UI;
 

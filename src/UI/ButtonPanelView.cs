@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using CatDynasty.Game;
+using Game;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -1,4 +1,4 @@
-using CatDynasty.Game;
+using Game;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

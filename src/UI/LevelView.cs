@@ -1,4 +1,4 @@
-using CatDynasty.UI.Level;
+using UI.Level;
 using UnityEngine;
 
 namespace UI

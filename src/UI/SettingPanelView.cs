@@ -1,9 +1,9 @@
 using System;
-using CatDynasty.Game;
+using Game;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
-using ISoundService = CatDynasty.Game.ISoundService;
+using ISoundService = Game.ISoundService;
 
 namespace UI
 {

@@ -3,8 +3,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
 using TMPro;
-using CatDynasty.Game;
-using ISoundService = CatDynasty.Game.ISoundService;
+using Game;
+using ISoundService = Game.ISoundService;
 
 namespace UI
 {
