@@ -41,8 +41,6 @@ namespace DG.Tweening
             return this;
         }
 
-        public Tween SetLoops(int loops) => SetLoops(loops, _loopType);
-
         // Stops where it is; a killed tween never runs again.
         public void Kill() => _active = false;
 

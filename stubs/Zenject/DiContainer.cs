@@ -11,10 +11,7 @@ using Object = UnityEngine.Object;
 namespace Zenject
 {
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property | AttributeTargets.Method)]
-    public sealed class InjectAttribute : Attribute
-    {
-        public bool Optional { get; set; }
-    }
+    public sealed class InjectAttribute : Attribute { }
 
     public sealed class ConcreteBinder
     {
@@ -150,25 +147,17 @@ namespace Zenject
             foreach (Type t in chain)
             {
                 foreach (FieldInfo f in t.GetFields(flags))
-                    if (f.GetCustomAttribute<InjectAttribute>() is { } a && Value(f.FieldType, a, out object v))
-                        f.SetValue(target, v);
+                    if (f.IsDefined(typeof(InjectAttribute))) f.SetValue(target, Resolve(f.FieldType));
                 foreach (PropertyInfo p in t.GetProperties(flags))
                 {
-                    if (!(p.GetCustomAttribute<InjectAttribute>() is { } a) || !Value(p.PropertyType, a, out object v))
-                        continue;
-                    if (p.SetMethod != null) p.SetValue(target, v);
-                    else t.GetField($"<{p.Name}>k__BackingField", flags)?.SetValue(target, v);
+                    if (!p.IsDefined(typeof(InjectAttribute))) continue;
+                    if (p.SetMethod != null) p.SetValue(target, Resolve(p.PropertyType));
+                    else t.GetField($"<{p.Name}>k__BackingField", flags)?.SetValue(target, Resolve(p.PropertyType));
                 }
             }
             foreach (Type t in chain)
                 foreach (MethodInfo m in t.GetMethods(flags))
                     if (m.IsDefined(typeof(InjectAttribute))) m.Invoke(target, ResolveArgs(m));
-        }
-
-        private bool Value(Type type, InjectAttribute a, out object value) // false: optional and missing
-        {
-            value = a.Optional ? TryResolve(type) : Resolve(type);
-            return value != null;
         }
 
         // The clone is made inactive and injected (children too), then activated, so Awake sees its fields.
