@@ -43,26 +43,14 @@ namespace Game
 
         public BreedingManager(CatConfig[] catConfigs)
         {
-            _catConfigs = catConfigs ?? Array.Empty<CatConfig>();
+            _catConfigs = catConfigs;
         }
 
         public IReadOnlyList<CatNode> Cats => _tree.Cats;
 
         public CatNode CurrentCatNode => _tree.Cats.FirstOrDefault(cat => cat.Id == _tree.CurrentCatId);
 
-        public CatConfig CurrentCatConfig
-        {
-            get
-            {
-                CatNode node = CurrentCatNode;
-
-                if (node == null)
-                    return null;
-
-                // Falls back to blood type and gender when the saved config id is no longer there.
-                return FindConfig(node.ConfigId) ?? FindConfig(node.BloodType, node.GenderType);
-            }
-        }
+        public CatConfig CurrentCatConfig => FindConfig(CurrentCatNode?.ConfigId);
 
         private static string SavePath => Path.Combine(Application.persistentDataPath, SaveFileName);
 
@@ -73,12 +61,6 @@ namespace Game
             if (_tree.Cats.Count == 0)
             {
                 StartNewTree();
-            }
-            else if (CurrentCatNode == null)
-            {
-                // A save whose current id matches no cat goes on with its last cat.
-                _tree.CurrentCatId = _tree.Cats[_tree.Cats.Count - 1].Id;
-                Save();
             }
         }
 
@@ -96,13 +78,6 @@ namespace Game
         public CatConfig PreviewNewCatConfig(AbilityType? ability, BloodType partnerBlood, GenderType partnerGender, string partnerName)
         {
             CatNode current = CurrentCatNode;
-
-            if (current == null)
-            {
-                Debug.LogError("Текущий кот отсутствует");
-                return null;
-            }
-
             BloodType childBlood = GetChildBloodType(current.BloodType, partnerBlood);
             GenderType childGender = Random.Range(0, 2) == 0 ? GenderType.Female : GenderType.Male;
 
@@ -122,13 +97,6 @@ namespace Game
         public void CreateNewCat(string childName)
         {
             CatNode current = CurrentCatNode;
-
-            if (current == null || _pendingChildConfig == null)
-            {
-                Debug.LogError("Нет предпросмотра нового кота");
-                return;
-            }
-
             CatNode partner = new CatNode
             {
                 Id = _tree.NextCatId++,
@@ -179,15 +147,7 @@ namespace Game
         public void CreateRandomNewCat(string name)
         {
             CatConfig config = _pendingRandomConfig ?? GetRandomConfig();
-
-            if (config == null)
-            {
-                Debug.LogError("Нет конфигов котов");
-                return;
-            }
-
-            int generation = (CurrentCatNode?.Generation ?? 0) + 1;
-            CatNode cat = CreateNode(name, config, generation);
+            CatNode cat = CreateNode(name, config, CurrentCatNode.Generation + 1);
 
             _tree.Cats.Add(cat);
             _tree.CurrentCatId = cat.Id;
@@ -198,16 +158,7 @@ namespace Game
 
         private void StartNewTree()
         {
-            _tree = new TreeSaveData();
-
-            CatConfig founderConfig = _catConfigs.FirstOrDefault();
-
-            if (founderConfig == null)
-            {
-                Debug.LogError("Нет конфигов котов");
-                return;
-            }
-
+            CatConfig founderConfig = _catConfigs[0];
             CatNode founder = CreateNode(GenerateRandomCatName(founderConfig.GenderType), founderConfig, 1);
 
             _tree.Cats.Add(founder);
@@ -246,62 +197,29 @@ namespace Game
 
         private CatConfig GetRandomConfig()
         {
-            CatConfig[] configs = _catConfigs.Where(config => config != null).ToArray();
-
-            if (configs.Length == 0)
-                return null;
-
-            return configs[Random.Range(0, configs.Length)];
+            return _catConfigs[Random.Range(0, _catConfigs.Length)];
         }
 
         private CatConfig FindConfig(string configId)
         {
-            return _catConfigs.FirstOrDefault(config => config != null && config.Id == configId);
+            return _catConfigs.FirstOrDefault(config => config.Id == configId);
         }
 
         private CatConfig FindConfig(BloodType bloodType, GenderType genderType)
         {
-            return _catConfigs.FirstOrDefault(config =>
-                config != null && config.BloodType == bloodType && config.GenderType == genderType);
+            return _catConfigs.FirstOrDefault(config => config.BloodType == bloodType && config.GenderType == genderType);
         }
 
         private TreeSaveData Load()
         {
-            string path = SavePath;
-
-            if (!File.Exists(path))
-                return new TreeSaveData();
-
-            try
-            {
-                TreeSaveData tree = JsonConvert.DeserializeObject<TreeSaveData>(File.ReadAllText(path));
-
-                if (tree == null)
-                    return new TreeSaveData();
-
-                tree.Cats ??= new List<CatNode>();
-                tree.Breedings ??= new List<BreedingRecord>();
-
-                return tree;
-            }
-            catch (Exception exception) when (exception is JsonException || exception is IOException)
-            {
-                Debug.LogError($"Не удалось загрузить дерево: {exception.Message}");
-                return new TreeSaveData();
-            }
+            return File.Exists(SavePath)
+                ? JsonConvert.DeserializeObject<TreeSaveData>(File.ReadAllText(SavePath))
+                : new TreeSaveData();
         }
 
         private void Save()
         {
-            try
-            {
-                Directory.CreateDirectory(Application.persistentDataPath);
-                File.WriteAllText(SavePath, JsonConvert.SerializeObject(_tree, Formatting.Indented));
-            }
-            catch (IOException exception)
-            {
-                Debug.LogError($"Не удалось сохранить дерево: {exception.Message}");
-            }
+            File.WriteAllText(SavePath, JsonConvert.SerializeObject(_tree, Formatting.Indented));
         }
     }
 }

@@ -45,29 +45,20 @@ namespace Game
             transform.position = nextPosition;
 
             // Same facing rule as the cat: no horizontal movement keeps the last facing.
-            if (_spriteRenderer != null)
-            {
-                if (direction.x > 0f)
-                    _spriteRenderer.flipX = false;
-                else if (direction.x < 0f)
-                    _spriteRenderer.flipX = true;
-            }
+            if (direction.x > 0f)
+                _spriteRenderer.flipX = false;
+            else if (direction.x < 0f)
+                _spriteRenderer.flipX = true;
         }
 
         public void SetSprite(Sprite sprite)
         {
-            if (_spriteRenderer != null)
-            {
-                _spriteRenderer.sprite = sprite;
-            }
+            _spriteRenderer.sprite = sprite;
         }
 
         public void SetAnimController(RuntimeAnimatorController controller)
         {
-            if (_animator != null)
-            {
-                _animator.runtimeAnimatorController = controller;
-            }
+            _animator.runtimeAnimatorController = controller;
         }
 
         /// <summary>
@@ -77,10 +68,7 @@ namespace Game
         {
             foreach (StatusEffectView effect in _effects)
             {
-                if (effect != null && effect.Effect != null)
-                {
-                    effect.Effect.SetActive(effect.Type == type);
-                }
+                effect.Effect.SetActive(effect.Type == type);
             }
         }
 
@@ -88,19 +76,13 @@ namespace Game
         {
             foreach (StatusEffectView effect in _effects)
             {
-                if (effect != null && effect.Effect != null)
-                {
-                    effect.Effect.SetActive(false);
-                }
+                effect.Effect.SetActive(false);
             }
         }
 
         public void PlayBiteAttack()
         {
-            if (_animator != null)
-            {
-                _animator.SetTrigger(AttackHash);
-            }
+            _animator.SetTrigger(AttackHash);
         }
 
         /// <summary>

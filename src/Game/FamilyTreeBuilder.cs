@@ -38,10 +38,7 @@ namespace Game
 
         private CatConfig FindConfig(string configId)
         {
-            if (_catConfigs == null)
-                return null;
-
-            return _catConfigs.FirstOrDefault(config => config != null && config.Id == configId);
+            return _catConfigs.FirstOrDefault(config => config.Id == configId);
         }
     }
 }

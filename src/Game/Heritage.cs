@@ -17,7 +17,7 @@ namespace Game
 
         public void SetAbility(List<AbilityType> ability)
         {
-            _abilities = ability ?? new List<AbilityType>();
+            _abilities = ability;
         }
 
         public void AddAbility(AbilityType ability)

@@ -78,21 +78,8 @@ namespace Game
 
         public void Despawn()
         {
-            // A hit and the end of its lifetime in one frame must not release it twice.
-            if (!_isFlying)
-            {
-                return;
-            }
-
             _isFlying = false;
-
-            if (_releaseAction != null)
-            {
-                _releaseAction(this);
-                return;
-            }
-
-            gameObject.SetActive(false);
+            _releaseAction(this);
         }
     }
 }

@@ -18,12 +18,9 @@ namespace Game
 
         public IProjectile Spawn(ProjectileLaunchData data)
         {
-            Projectile projectile = TakeFree();
-
-            if (projectile == null)
-            {
-                projectile = Object.Instantiate(_prefab, data.Origin, Quaternion.identity);
-            }
+            Projectile projectile = _free.Count > 0
+                ? _free.Pop()
+                : Object.Instantiate(_prefab, data.Origin, Quaternion.identity);
 
             projectile.Launch(data, Despawn);
             return projectile;
@@ -31,36 +28,10 @@ namespace Game
 
         public void Despawn(IProjectile coin)
         {
-            if (!(coin is Projectile projectile) || projectile == null)
-            {
-                return;
-            }
-
-            if (!projectile.gameObject.activeSelf)
-            {
-                return;
-            }
+            var projectile = (Projectile)coin;
 
             projectile.gameObject.SetActive(false);
             _free.Push(projectile);
-        }
-
-        /// <summary>
-        /// Skips projectiles destroyed with their scene.
-        /// </summary>
-        private Projectile TakeFree()
-        {
-            while (_free.Count > 0)
-            {
-                Projectile projectile = _free.Pop();
-
-                if (projectile != null)
-                {
-                    return projectile;
-                }
-            }
-
-            return null;
         }
     }
 }

@@ -25,9 +25,7 @@ namespace UI.Level
         public void SetName(string catName)
         {
             _name = catName;
-
-            if (_nameText != null)
-                _nameText.text = catName;
+            _nameText.text = catName;
         }
     }
 }
