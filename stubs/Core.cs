@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine;
 
@@ -17,7 +16,6 @@ public class Object
 
     Object NameOwner => this is Component c && c.go is not null ? c.go : this;
     public string name { get => NameOwner.objName; set => NameOwner.objName = value; }
-    public int GetInstanceID() => id;
     public override string ToString() => $"{name} ({GetType().FullName})";
 
     public static bool operator ==(Object a, Object b)
@@ -26,27 +24,20 @@ public class Object
         return an || bn ? an && bn : ReferenceEquals(a, b);
     }
     public static bool operator !=(Object a, Object b) => !(a == b);
-    public static implicit operator bool(Object o) => !(o is null) && !o.destroyed;
     public override bool Equals(object other) => other is Object o ? this == o : other is null && destroyed;
     public override int GetHashCode() => id;
 
-    public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null, false, false, default, default);
-    public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Clone(original, parent, false, false, default, default);
-    public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        => (T)Engine.Clone(original, parent, worldPositionStays, false, default, default);
     public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        => (T)Engine.Clone(original, null, false, true, position, rotation);
+        => (T)Engine.Clone(original, null, position);
     public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        => (T)Engine.Clone(original, parent, false, true, position, rotation);
+        => (T)Engine.Clone(original, parent, position);
 
     public static void Destroy(Object obj) => Engine.Destroy(obj);
     public static void DontDestroyOnLoad(Object target) => Engine.DontDestroyOnLoad(target);
 
-    public static Object[] FindObjectsOfType(Type type, bool includeInactive = false)
-        => Engine.AllObjects().Where(g => includeInactive || g.activeInHierarchy)
-            .SelectMany(g => g.components.Cast<Object>().Prepend(g)).Where(type.IsInstanceOfType).ToArray();
     public static T[] FindObjectsOfType<T>(bool includeInactive = false) where T : Object
-        => FindObjectsOfType(typeof(T), includeInactive).Cast<T>().ToArray();
+        => Engine.AllObjects().Where(g => includeInactive || g.activeInHierarchy)
+            .SelectMany(g => g.components.Cast<Object>().Prepend(g)).OfType<T>().ToArray();
     public static T FindObjectOfType<T>(bool includeInactive = false) where T : Object
         => FindObjectsOfType<T>(includeInactive).FirstOrDefault();
 }
@@ -59,7 +50,6 @@ public sealed class GameObject : Object
     internal SceneData sceneData;
 
     internal GameObject(bool rect) { tr = rect ? new RectTransform() : new Transform(); tr.go = this; components.Add(tr); }
-    public GameObject() : this("New Game Object") { }
     public GameObject(string name, params Type[] components) : this(components != null && components.Contains(typeof(RectTransform)))
     {
         this.name = name;
@@ -70,7 +60,6 @@ public sealed class GameObject : Object
 
     public GameObject gameObject => this;
     public Transform transform => tr;
-    public Scene scene => new Scene(sceneData);
     public string tag { get; set; } = "Untagged";
     public bool CompareTag(string tag) => this.tag == tag;
     public bool activeSelf => active;
@@ -89,13 +78,9 @@ public sealed class GameObject : Object
     public Component AddComponent(Type type) => Engine.AddComponent(this, type);
 
     public T GetComponent<T>() { foreach (var c in components) if (c is T t) return t; return default; }
-    public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
     public T[] GetComponents<T>() => components.OfType<T>().ToArray();
-    public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
     public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         => Tree(includeInactive).SelectMany(g => g.components).OfType<T>().ToArray();
-    public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        => Tree(includeInactive).SelectMany(g => g.components).Where(type.IsInstanceOfType).ToArray();
     public T GetComponentInParent<T>(bool includeInactive = false)
     {
         for (var t = tr; t is not null; t = t.parentT)
@@ -126,11 +111,8 @@ public class Component : Object
     public string tag { get => go.tag; set => go.tag = value; }
     public bool CompareTag(string tag) => go.CompareTag(tag);
     public T GetComponent<T>() => go.GetComponent<T>();
-    public Component GetComponent(Type type) => go.GetComponent(type);
     public T[] GetComponents<T>() => go.GetComponents<T>();
-    public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
     public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-    public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => go.GetComponentsInChildren(type, includeInactive);
     public T GetComponentInParent<T>(bool includeInactive = false) => go.GetComponentInParent<T>(includeInactive);
 }
 
@@ -150,8 +132,6 @@ public class MonoBehaviour : Behaviour
     internal bool awakened, enableCalled, started, startQueued;
     public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
     public void StopCoroutine(Coroutine routine) => Engine.StopCoroutine(routine);
-    public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(c => c.owner == this && c.root == routine);
-    public void StopAllCoroutines() => Engine.StopCoroutines(c => c.owner == this);
 }
 
 public class Transform : Component
@@ -160,17 +140,13 @@ public class Transform : Component
     internal readonly List<Transform> children = new();
     public Vector3 localPosition { get; set; }
     public Vector3 localScale { get; set; } = Vector3.one;
-    public Quaternion localRotation { get; set; } = Quaternion.identity;
-    public Quaternion rotation { get => localRotation; set => localRotation = value; }
     public Vector3 position
     {
         get => parentT is null ? localPosition : parentT.position + localPosition;
         set => localPosition = parentT is null ? value : value - parentT.position;
     }
     public Vector3 lossyScale => parentT is null ? localScale : Vector3.Scale(parentT.lossyScale, localScale);
-    public Transform parent { get => parentT; set => SetParent(value); }
-    public void SetParent(Transform parent) => SetParent(parent, true);
-    public void SetParent(Transform parent, bool worldPositionStays) => Engine.Reparent(this, parent, worldPositionStays);
+    public void SetParent(Transform parent) => Engine.Reparent(this, parent);
     public int childCount => children.Count;
     public Transform GetChild(int index) => children[index];
 
@@ -189,16 +165,12 @@ public class RectTransform : Transform { }
 
 public class ScriptableObject : Object
 {
-    public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-    public static ScriptableObject CreateInstance(Type type) => (ScriptableObject)Activator.CreateInstance(type, true);
+    public static T CreateInstance<T>() where T : ScriptableObject => (T)Activator.CreateInstance(typeof(T), true);
 }
 
-public class YieldInstruction { }
-
-public sealed class Coroutine : YieldInstruction
+public sealed class Coroutine
 {
     internal MonoBehaviour owner;
-    internal IEnumerator root;
     internal readonly Stack<IEnumerator> stack = new();
     internal object wait;
     internal int waitFrame;
@@ -206,7 +178,7 @@ public sealed class Coroutine : YieldInstruction
     internal bool done;
 }
 
-public sealed class WaitForSeconds : YieldInstruction
+public sealed class WaitForSeconds
 {
     internal readonly float seconds;
     public WaitForSeconds(float seconds) { this.seconds = seconds; }

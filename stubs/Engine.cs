@@ -12,14 +12,13 @@ namespace UnityEngine;
 internal sealed class SceneData
 {
     public int buildIndex = -1;
-    public string name = "";
     public bool started = true;
     public readonly List<GameObject> roots = new();
 }
 
 public static class Engine
 {
-    internal static SceneData active = new SceneData(), ddol = new SceneData { name = "DontDestroyOnLoad" };
+    internal static SceneData active = new SceneData(), ddol = new SceneData();
     internal static readonly Dictionary<int, Action> builds = new();
     internal static int? pendingLoad;
     internal static bool inFixed;
@@ -35,7 +34,6 @@ public static class Engine
     public static void Step(float seconds)
     {
         Time.frameCount++;
-        Time.unscaledDelta = seconds;
         Time.unscaled += seconds;
         Time.delta = seconds * (double)Time.timeScale;
         Time.t += Time.delta;
@@ -63,7 +61,7 @@ public static class Engine
     {
         foreach (var g in AllObjects()) { g.destroyed = true; foreach (var c in g.components) c.destroyed = true; }
         active = new SceneData();
-        ddol = new SceneData { name = "DontDestroyOnLoad" };
+        ddol = new SceneData();
         builds.Clear(); running.Clear(); startQueue.Clear(); toDestroy.Clear(); contacts.Clear();
         pendingLoad = null; inFixed = false; fixedAccumulator = 0;
         Time.Reset(); Input.Reset(); Application.QuitRequested = false; AudioListener.pause = false;
@@ -224,7 +222,7 @@ public static class Engine
         t.parentT = null;
     }
 
-    internal static void Reparent(Transform t, Transform parent, bool worldPositionStays)
+    internal static void Reparent(Transform t, Transform parent)
     {
         if (t.parentT == (object)parent) return;
         var go = t.go;
@@ -233,7 +231,7 @@ public static class Engine
         Detach(go);
         if (parent is null) AddRoot(go, go.sceneData);
         else { t.parentT = parent; parent.children.Add(t); SetScene(go, parent.go.sceneData); }
-        if (worldPositionStays) t.position = world;
+        t.position = world;
         bool now = go.activeInHierarchy;
         if (now && !was) Activate(go);
         else if (was && !now) Deactivate(go);
@@ -300,13 +298,13 @@ public static class Engine
     {
         DestroyNow(active.roots.ToList());
         FlushDestroys();
-        active = new SceneData { buildIndex = index, name = "Scene" + index, started = false };
+        active = new SceneData { buildIndex = index, started = false };
         try { builds[index](); }
         finally { active.started = true; }
         StartObjects(active.roots.ToList());
     }
 
-    internal static Object Clone(Object original, Transform parent, bool worldPositionStays, bool setPosition, Vector3 position, Quaternion rotation)
+    internal static Object Clone(Object original, Transform parent, Vector3 position)
     {
         if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
         var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
@@ -324,8 +322,7 @@ public static class Engine
         root.name = source.name + "(Clone)";
         if (parent is null) AddRoot(root, CurrentScene);
         else { root.tr.parentT = parent; parent.children.Add(root.tr); SetScene(root, parent.go.sceneData); }
-        if (setPosition) { root.tr.position = position; root.tr.rotation = rotation; }
-        else if (parent is not null && worldPositionStays) root.tr.position = source.tr.position;
+        root.tr.position = position;
         if (root.activeInHierarchy) Activate(root);
         return original is GameObject ? root : map[original];
     }
@@ -337,7 +334,6 @@ public static class Engine
         map[src.tr] = g.tr;
         g.tr.localPosition = src.tr.localPosition;
         g.tr.localScale = src.tr.localScale;
-        g.tr.localRotation = src.tr.localRotation;
         foreach (var c in src.components)
         {
             if (c is Transform) continue;
@@ -430,7 +426,7 @@ public static class Engine
             Debug.LogError($"Coroutine couldn't be started because the the game object '{owner.name}' is inactive!");
             return null;
         }
-        var co = new Coroutine { owner = owner, root = routine };
+        var co = new Coroutine { owner = owner };
         co.stack.Push(routine);
         running.Add(co);
         Advance(co);
@@ -577,6 +573,6 @@ public class CircleCollider2D : Collider2D
 
 public class BoxCollider2D : Collider2D
 {
-    [field: SerializeField] public Vector2 size { get; set; } = Vector2.one;
+    [field: SerializeField] public Vector2 size { get; set; } = new Vector2(1, 1);
     internal Vector2 WorldHalfSize { get { var s = transform.lossyScale; return new Vector2(Math.Abs(size.x * s.x) / 2, Math.Abs(size.y * s.y) / 2); } }
 }

@@ -10,19 +10,18 @@ namespace UnityEngine;
 
 public static class Time
 {
-    internal static double t, unscaled, delta, unscaledDelta;
+    internal static double t, unscaled, delta;
     public static float time => (float)t;
     /// <summary>Inside FixedUpdate and trigger messages this is the fixed step.</summary>
     public static float deltaTime => Engine.inFixed ? fixedDeltaTime : (float)delta;
     public static float unscaledTime => (float)unscaled;
-    public static float unscaledDeltaTime => (float)unscaledDelta;
     public static float fixedDeltaTime { get; set; } = 0.02f;
     public static float timeScale { get; set; } = 1f;
-    public static int frameCount { get; internal set; }
+    internal static int frameCount { get; set; }
 
     internal static void Reset()
     {
-        t = unscaled = delta = unscaledDelta = 0;
+        t = unscaled = delta = 0;
         fixedDeltaTime = 0.02f;
         timeScale = 1f;
         frameCount = 0;
@@ -31,10 +30,7 @@ public static class Time
 
 public enum KeyCode
 {
-    None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-    Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-    A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-    UpArrow = 273, DownArrow, RightArrow, LeftArrow, Mouse0 = 323, Mouse1, Mouse2,
+    Return = 13, Escape = 27, Space = 32,
 }
 
 /// <summary>Held axes and one-frame key / mouse presses set by the host.</summary>
@@ -102,9 +98,6 @@ public static class PlayerPrefs
     public static int GetInt(string key, int defaultValue = 0)
         => Data.TryGetValue(key, out var s) && int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out int v) ? v : defaultValue;
     public static void SetInt(string key, int value) { Data[key] = value.ToString(CultureInfo.InvariantCulture); Save(); }
-    public static bool HasKey(string key) => Data.ContainsKey(key);
-    public static void DeleteKey(string key) { if (Data.Remove(key)) Save(); }
-    public static void DeleteAll() { Data.Clear(); Save(); }
     public static void Save() { var data = Data; File.WriteAllLines(_file, data.Select(p => p.Key + "=" + p.Value)); }
     internal static void Drop() { _cache = null; _file = null; }
 }
@@ -115,11 +108,8 @@ public static class Debug
     public static void Log(object message) => Console.WriteLine(message ?? "Null");
     public static void Log(object message, Object context) => Log(message);
     public static void LogWarning(object message) => Console.WriteLine("[warning] " + (message ?? "Null"));
-    public static void LogWarning(object message, Object context) => LogWarning(message);
     public static void LogError(object message) => Console.WriteLine("[error] " + (message ?? "Null"));
-    public static void LogError(object message, Object context) => LogError(message);
-    public static void LogException(Exception exception) => Console.WriteLine("[exception] " + exception);
-    public static void LogException(Exception exception, Object context) => LogException(exception);
+    public static void LogException(Exception exception, Object context) => Console.WriteLine("[exception] " + exception);
 }
 
 public class AudioClip : Object { }
@@ -146,8 +136,7 @@ public class AudioSource : Behaviour
         Console.WriteLine("[audio] " + clip.name);
     }
     public void Stop() => isPlaying = false;
-    public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
-    public void PlayOneShot(AudioClip clip, float volumeScale)
+    public void PlayOneShot(AudioClip clip)
     {
         if (clip != null) Console.WriteLine("[audio] " + clip.name);
     }
@@ -156,12 +145,7 @@ public class AudioSource : Behaviour
 public class Sprite : Object { }
 public class RuntimeAnimatorController : Object { }
 
-public class Renderer : Component
-{
-    [field: SerializeField] public bool enabled { get; set; } = true;
-}
-
-public class SpriteRenderer : Renderer
+public class SpriteRenderer : Component
 {
     [field: SerializeField] public Sprite sprite { get; set; }
     [field: SerializeField] public Color color { get; set; } = Color.white;
@@ -185,11 +169,7 @@ public class Animator : Behaviour
         }
     }
     public void SetBool(int id, bool value) => _bools[id] = value;
-    public void SetBool(string name, bool value) => SetBool(StringToHash(name), value);
-    public bool GetBool(int id) => _bools.TryGetValue(id, out bool v) && v;
-    public bool GetBool(string name) => GetBool(StringToHash(name));
     public void SetTrigger(int id) => _triggers.Add(id);
-    public void SetTrigger(string name) => SetTrigger(StringToHash(name));
 }
 
 public static class Screen
@@ -249,29 +229,27 @@ public sealed class DefaultExecutionOrder : Attribute
     public int order { get; }
 }
 
-public abstract class PropertyAttribute : Attribute { }
-
 [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-public sealed class HeaderAttribute : PropertyAttribute
+public sealed class HeaderAttribute : Attribute
 {
     public HeaderAttribute(string header) { }
 }
 
 [AttributeUsage(AttributeTargets.Field)]
-public sealed class TextAreaAttribute : PropertyAttribute
+public sealed class TextAreaAttribute : Attribute
 {
     public TextAreaAttribute() { }
     public TextAreaAttribute(int minLines, int maxLines) { }
 }
 
 [AttributeUsage(AttributeTargets.Field)]
-public sealed class MinAttribute : PropertyAttribute
+public sealed class MinAttribute : Attribute
 {
     public MinAttribute(float min) { }
 }
 
 [AttributeUsage(AttributeTargets.Field)]
-public sealed class RangeAttribute : PropertyAttribute
+public sealed class RangeAttribute : Attribute
 {
     public RangeAttribute(float min, float max) { }
 }
@@ -281,5 +259,4 @@ public sealed class CreateAssetMenuAttribute : Attribute
 {
     public string fileName { get; set; }
     public string menuName { get; set; }
-    public int order { get; set; }
 }

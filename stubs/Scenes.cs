@@ -10,7 +10,6 @@ public struct Scene
     internal readonly SceneData data;
     internal Scene(SceneData data) { this.data = data; }
     public int buildIndex => data?.buildIndex ?? -1;
-    public string name => data?.name;
     public GameObject[] GetRootGameObjects() => data == null ? new GameObject[0] : data.roots.Where(g => !g.destroyed).ToArray();
 }
 

@@ -19,7 +19,6 @@ namespace UnityEngine.Events
         [NonSerialized] readonly List<UnityAction> _calls = new();
         public void AddListener(UnityAction call) => _calls.Add(call);
         public void RemoveListener(UnityAction call) => _calls.RemoveAll(c => c == call);
-        public void RemoveAllListeners() => _calls.Clear();
         public void Invoke() { foreach (var call in _calls.ToArray()) call(); }
     }
 
@@ -29,7 +28,6 @@ namespace UnityEngine.Events
         [NonSerialized] readonly List<UnityAction<T0>> _calls = new();
         public void AddListener(UnityAction<T0> call) => _calls.Add(call);
         public void RemoveListener(UnityAction<T0> call) => _calls.RemoveAll(c => c == call);
-        public void RemoveAllListeners() => _calls.Clear();
         public void Invoke(T0 arg0) { foreach (var call in _calls.ToArray()) call(arg0); }
     }
 }
@@ -43,27 +41,18 @@ namespace UnityEngine.EventSystems
 
     public class EventSystem : UIBehaviour { }
 
-    public class BaseEventData
+    public class PointerEventData
     {
-        public BaseEventData(EventSystem eventSystem) { }
+        public PointerEventData(EventSystem eventSystem) { }
     }
 
-    public class PointerEventData : BaseEventData
-    {
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-    }
-
-    public interface IEventSystemHandler { }
-    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
-    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
+    public interface IPointerEnterHandler { void OnPointerEnter(PointerEventData eventData); }
+    public interface IPointerExitHandler { void OnPointerExit(PointerEventData eventData); }
 }
 
 namespace UnityEngine.UI
 {
-    public class Selectable : UIBehaviour
-    {
-        [field: SerializeField] public bool interactable { get; set; } = true;
-    }
+    public class Selectable : UIBehaviour { }
 
     public class Button : Selectable
     {
@@ -71,13 +60,11 @@ namespace UnityEngine.UI
         [field: SerializeField] public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
     }
 
-    /// <summary>Value clamped to minValue..maxValue (0..1); a change raises onValueChanged.</summary>
+    /// <summary>Value clamped to 0..1; a change raises onValueChanged.</summary>
     public class Slider : Selectable
     {
         [Serializable] public class SliderEvent : UnityEvent<float> { }
         [SerializeField] float _value;
-        [field: SerializeField] public float minValue { get; set; }
-        [field: SerializeField] public float maxValue { get; set; } = 1f;
         [field: SerializeField] public SliderEvent onValueChanged { get; set; } = new SliderEvent();
 
         public float value { get => _value; set => Set(value, true); }
@@ -85,7 +72,7 @@ namespace UnityEngine.UI
 
         void Set(float input, bool notify)
         {
-            input = Mathf.Clamp(input, minValue, maxValue);
+            input = Mathf.Clamp01(input);
             if (_value == input) return;
             _value = input;
             if (notify) onValueChanged.Invoke(input);
@@ -95,43 +82,35 @@ namespace UnityEngine.UI
     /// <summary>Switching a grouped toggle on switches the group's other toggles off.</summary>
     public class Toggle : Selectable
     {
-        [Serializable] public class ToggleEvent : UnityEvent<bool> { }
         [SerializeField] bool _isOn;
         [field: SerializeField] public ToggleGroup group { get; set; }
-        [field: SerializeField] public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
 
-        public bool isOn { get => _isOn; set => Set(value, true); }
-        public void SetIsOnWithoutNotify(bool value) => Set(value, false);
-
-        void Set(bool value, bool notify)
+        public bool isOn
         {
-            if (_isOn == value) return;
-            _isOn = value;
-            if (value && group != null) group.NotifyToggleOn(this, notify);
-            if (notify) onValueChanged.Invoke(value);
+            get => _isOn;
+            set
+            {
+                if (_isOn == value) return;
+                _isOn = value;
+                if (value && group != null) group.NotifyToggleOn(this);
+            }
         }
     }
 
     /// <summary>Its toggles are the live toggles whose group is this one.</summary>
     public class ToggleGroup : UIBehaviour
     {
-        [field: SerializeField] public bool allowSwitchOff { get; set; }
-
         IEnumerable<Toggle> Toggles => Engine.AllObjects().SelectMany(g => g.components).OfType<Toggle>().Where(t => ReferenceEquals(t.group, this)).ToList();
 
-        internal void NotifyToggleOn(Toggle toggle, bool sendCallback)
+        internal void NotifyToggleOn(Toggle toggle)
         {
             foreach (var t in Toggles)
-                if (t != toggle && t.isOn)
-                {
-                    if (sendCallback) t.isOn = false; else t.SetIsOnWithoutNotify(false);
-                }
+                if (t != toggle && t.isOn) t.isOn = false;
         }
 
         public void SetAllTogglesOff(bool sendCallback = true)
         {
-            foreach (var t in Toggles)
-                if (sendCallback) t.isOn = false; else t.SetIsOnWithoutNotify(false);
+            foreach (var t in Toggles) t.isOn = false;
         }
 
         /// <summary>The first switched-on toggle that is enabled and active in the hierarchy.</summary>

@@ -7,7 +7,7 @@ using Object = UnityEngine.Object;
 
 namespace DG.Tweening
 {
-    public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad }
+    public enum Ease { Linear, InOutSine, OutQuad }
 
     public enum LoopType { Restart, Yoyo }
 
@@ -30,7 +30,7 @@ namespace DG.Tweening
             TweenUpdater.Add(this);
         }
 
-        public bool IsActive() => _active;
+        internal bool IsActive() => _active;
 
         public Tween SetEase(Ease ease) { _ease = ease; return this; }
 
@@ -77,11 +77,7 @@ namespace DG.Tweening
             switch (ease)
             {
                 case Ease.Linear: return t;
-                case Ease.InSine: return 1f - MathF.Cos(t * MathF.PI / 2f);
-                case Ease.OutSine: return MathF.Sin(t * MathF.PI / 2f);
                 case Ease.InOutSine: return -0.5f * (MathF.Cos(MathF.PI * t) - 1f);
-                case Ease.InQuad: return t * t;
-                case Ease.InOutQuad: return t < 0.5f ? 2f * t * t : -1f + (4f - 2f * t) * t;
                 default: return -t * (t - 2f); // OutQuad, DOTween's default
             }
         }

@@ -81,7 +81,7 @@ namespace Zenject
             new InvalidOperationException($"Zenject: {what} {type.FullName}");
 
         // This container's first binding of the type, else the parent's; null when none.
-        public object TryResolve(Type type)
+        private object TryResolve(Type type)
         {
             if (type == typeof(DiContainer)) return this;
             for (var c = this; c != null; c = c._parent)
