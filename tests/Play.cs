@@ -20,7 +20,7 @@ namespace Tests
     /// </summary>
     public abstract class Play : IDisposable
     {
-        protected readonly string SaveFolder = Path.Combine(Path.GetTempPath(), "cat-dynasty-" + Guid.NewGuid().ToString("N"));
+        protected readonly string SaveFolder = Path.Combine(Path.GetTempPath(), "game-save-" + Guid.NewGuid().ToString("N"));
         private readonly StringWriter _log = new StringWriter();
         private readonly TextWriter _console = Console.Out;
 

@@ -91,7 +91,7 @@ namespace Game
 
         /// <summary>
         /// Adds the pending partner and the child with a breeding record, makes the child current
-        /// and saves. Does nothing without a previewed child.
+        /// and saves.
         /// </summary>
         public void CreateNewCat(string childName)
         {
