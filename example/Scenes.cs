@@ -268,7 +268,8 @@ namespace Example
             return ScriptableObject.CreateInstance<EnemyConfig>()
                 .Set("_defaultSprite", new Sprite { name = $"frog_{type}" }).Set("_baseHealth", health)
                 .Set("_moveSpeed", speed).Set("_attackRate", rate).Set("_attackRange", range).Set("_damage", 1)
-                .Set("_ability", type).Set("_abilityType", bonus);
+                .Set("_ability", type).Set("_abilityType", bonus)
+                .Set("_animatorController", new RuntimeAnimatorController().AddEvent("Attack", 0.2f, nameof(EnemyView.AttackHit)));
         }
 
         private static EnemyFacade EnemyPrefab(EnemyAbilityType type, Transform prefabs, GameObject bonus, MovementBounds bounds)

@@ -1,6 +1,7 @@
 // Plain stand-in for the Unity engine (not the engine's code), written from the game's callers:
-// Time, Input, Application, PlayerPrefs, Debug, audio, sprites, animator, camera, canvas group, attributes.
+// Time, Input, Application, PlayerPrefs, Debug, audio, sprites, animator (triggers, animation events), camera, canvas group, attributes.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -143,7 +144,17 @@ public class AudioSource : Behaviour
 }
 
 public class Sprite : Object { }
-public class RuntimeAnimatorController : Object { }
+/// <summary>Its clips' animation events, given by the host: a trigger's clip calls the function at the time.</summary>
+public class RuntimeAnimatorController : Object
+{
+    internal readonly Dictionary<int, (float time, string function)> events = new();
+
+    public RuntimeAnimatorController AddEvent(string trigger, float time, string function)
+    {
+        events[Animator.StringToHash(trigger)] = (time, function);
+        return this;
+    }
+}
 
 public class SpriteRenderer : Component
 {
@@ -169,7 +180,20 @@ public class Animator : Behaviour
         }
     }
     public void SetBool(int id, bool value) => _bools[id] = value;
-    public void SetTrigger(int id) => _triggers.Add(id);
+
+    public void SetTrigger(int id)
+    {
+        _triggers.Add(id);
+        if (runtimeAnimatorController != null && runtimeAnimatorController.events.TryGetValue(id, out var e) && GetComponent<MonoBehaviour>() is MonoBehaviour owner)
+            owner.StartCoroutine(Fire(e.time, e.function));
+    }
+
+    /// <summary>The animation event: the function is sent to the GameObject's behaviours.</summary>
+    IEnumerator Fire(float time, string function)
+    {
+        yield return new WaitForSeconds(time);
+        foreach (var mb in GetComponents<MonoBehaviour>()) Engine.Send(mb, function);
+    }
 }
 
 public static class Screen

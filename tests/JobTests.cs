@@ -160,6 +160,22 @@ namespace Tests
         }
 
         [Fact]
+        public void ABiteHurtsTheCatOnce()
+        {
+            StartLevel();
+            ClearRoom();
+            foreach (EnemyAbilityType type in new[] { EnemyAbilityType.FastAttack, EnemyAbilityType.MeleeAttack })
+            {
+                int health = Scene<Cat>().CurrentHealth;
+                Scene<EnemySpawner>().SpawnByType(type);
+                Enemies[0].transform.position = CatView.Position + new Vector2(0.5f, 0f);
+                Run("wait 0.5");
+                Assert.Equal(health - 1, Scene<Cat>().CurrentHealth);
+                ClearRoom();
+            }
+        }
+
+        [Fact]
         public void AHitLowersHealthWithAFlashAndTheShieldTakesOneHit()
         {
             StartLevel();

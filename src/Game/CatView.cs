@@ -48,10 +48,9 @@ namespace Game
             
             SetAnimController();
             
-            _bodyRenderer.sprite = _cat.CurrentConfig.DefaultSprite;
-
             if (_bodyRenderer != null)
             {
+                _bodyRenderer.sprite = _cat.CurrentConfig.DefaultSprite;
                 // The flash always restores this color, captured once here, so a tint set after
                 // Start is replaced when a flash ends.
                 _defaultBodyColor = _bodyRenderer.color;

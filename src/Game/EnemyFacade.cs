@@ -171,7 +171,6 @@ namespace Game
             _nextFastAttackTime = Time.time + 1f / _enemy.AttackRate;
             _soundService.PlaySound(SoundType.FrogAttack, 1f);
             _view.PlayBiteAttack();
-            damageable.TakeDamage(_enemy.Damage);
         }
 
         public void TakeDamage(int value)
@@ -280,10 +279,6 @@ namespace Game
 
             _soundService.PlaySound(SoundType.FrogAttack, 1f);
             _view.PlayBiteAttack();
-            if (_catView is IDamageable damageable)
-            {
-                damageable.TakeDamage(_enemy.Damage);
-            }
         }
 
         private void OnAttackAnimationHit()

@@ -53,11 +53,16 @@ namespace UI
         {
             _currentTween?.Kill();
 
-            _currentTween = _canvasGroup.DOFade(0f, _fadeOutDuration);
+            Tween tween = _currentTween = _canvasGroup.DOFade(0f, _fadeOutDuration);
             yield return _currentTween.WaitForCompletion();
 
-            // Input unblocks only after the tween completes. If the tween is killed first,
-            // WaitForCompletion returns early and this runs anyway.
+            // Input unblocks only after the tween completes. If a newer fade killed it first,
+            // WaitForCompletion returns early and that fade keeps the input state.
+            if (_currentTween != tween)
+            {
+                yield break;
+            }
+
             _canvasGroup.blocksRaycasts = false;
             _canvasGroup.interactable = false;
         }
