@@ -527,7 +527,7 @@ public static class Engine
         }
     }
 
-    static void SendAll(GameObject go, string message, Collider2D other)
+    internal static void SendAll(GameObject go, string message, Collider2D other = null)
     {
         foreach (var mb in go.components.OfType<MonoBehaviour>().ToList())
             if (!mb.destroyed && mb.awakened) Send(mb, message, other);

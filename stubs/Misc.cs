@@ -192,7 +192,7 @@ public class Animator : Behaviour
     IEnumerator Fire(float time, string function)
     {
         yield return new WaitForSeconds(time);
-        foreach (var mb in GetComponents<MonoBehaviour>()) Engine.Send(mb, function);
+        Engine.SendAll(gameObject, function);
     }
 }
 
