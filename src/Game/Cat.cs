@@ -110,11 +110,11 @@ namespace Game
 
             if (currentNode != null && currentNode.HasInheritedAbility)
             {
-                AbilityType heritedAbility = currentNode.InheritedAbility;
+                AbilityType inheritedAbility = currentNode.InheritedAbility;
 
-                _heritage.AddAbility(heritedAbility);
+                _heritage.AddAbility(inheritedAbility);
 
-                Debug.Log($"У текущего кота есть наследуемая абилка: {heritedAbility}");
+                Debug.Log($"У текущего кота есть наследуемая абилка: {inheritedAbility}");
             }
 
             // Set after the inherited ability is added, so an inherited OneTimeShield starts

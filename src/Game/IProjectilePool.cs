@@ -6,9 +6,6 @@ namespace Game
     {
         IProjectile Spawn(ProjectileLaunchData data);
 
-        /// <summary>
-        /// Parameter name aside, this takes a projectile back into the pool.
-        /// </summary>
-        void Despawn(IProjectile coin);
+        void Despawn(IProjectile projectile);
     }
 }

@@ -26,12 +26,12 @@ namespace Game
             return projectile;
         }
 
-        public void Despawn(IProjectile coin)
+        public void Despawn(IProjectile projectile)
         {
-            var projectile = (Projectile)coin;
+            var pooledProjectile = (Projectile)projectile;
 
-            projectile.gameObject.SetActive(false);
-            _free.Push(projectile);
+            pooledProjectile.gameObject.SetActive(false);
+            _free.Push(pooledProjectile);
         }
     }
 }

@@ -22,9 +22,9 @@ namespace Game
 
         public void Dispose() => _attacker.OnAttack -= CreateProjectile;
 
-        public void CreateProjectile(ProjectileLaunchData position)
+        public void CreateProjectile(ProjectileLaunchData data)
         {
-            _projectilePool.Spawn(position);
+            _projectilePool.Spawn(data);
         }
     }
 }

@@ -51,9 +51,9 @@ namespace UI
         /// Called with the shield state; false means the shield is used up, so its icon is removed,
         /// while true changes nothing here.
         /// </summary>
-        private void ClearSavedHeart(bool clear)
+        private void ClearSavedHeart(bool isShieldAvailable)
         {
-            if (!clear)
+            if (!isShieldAvailable)
             {
                 _abilityPanelView.ClearOneTimeShieldAbility();
             }
